@@ -1,0 +1,10 @@
+namespace Data.Entities.Models
+{
+    /// <summary>
+    /// An egg producer, known by the code printed on its eggs.
+    /// </summary>
+    public class EggProducer
+    {
+        public required string Code { get; init; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Shared.Data.Entities
+{
+    public class EggGrader : BaseDBEntity
+    {
+        public Location PackingCenterLocation { get; set; } = null!;
+    }
+}

@@ -1,0 +1,9 @@
+namespace Shared.Data.Entities
+{
+    public class Location : BaseDBEntity
+    {
+        public string Name { get; set; } = string.Empty;
+        public Guid? ParentId { get; set; }
+        public Location? Parent { get; set; }
+    }
+}

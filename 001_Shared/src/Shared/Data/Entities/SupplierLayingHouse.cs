@@ -1,0 +1,7 @@
+namespace Shared.Data.Entities
+{
+    public class SupplierLayingHouse : BaseDBEntity
+    {
+        public string EggProducerCode { get; set; } = string.Empty;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Shared.Data.Filters
+{
+    public class BaseEntityFilter
+    {
+        public List<Guid>? Ids { get; set; }
+    }
+}

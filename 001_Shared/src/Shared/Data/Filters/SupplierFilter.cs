@@ -1,0 +1,7 @@
+namespace Shared.Data.Filters
+{
+    public class SupplierFilter : BaseEntityFilter
+    {
+        public bool? HasLayingHouses { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+using Shared.Data.Entities;
+
+namespace Shared.Interfaces;
+
+public interface IEggGraderProductService
+{
+    Task<List<EggGraderProduct>> GetByEggGraderIdAsync(Guid eggGraderId);
+}

@@ -1,0 +1,8 @@
+using Shared.Data.Entities;
+
+namespace Shared.Interfaces;
+
+public interface ISeriesService
+{
+    Task<Series> FindByIdAsync(Guid id);
+}
