@@ -1,0 +1,16 @@
+using Shared.Client.Enums;
+
+namespace Shared.Client.Interfaces;
+
+/// <summary>
+/// Shows a message to the user and gives back the button that closed it.
+/// </summary>
+public interface IMessageDialogManager
+{
+    MessageDialogResult Show(string messageBoxText, string caption = "", MessageDialogButton button = MessageDialogButton.OK, MessageDialogIcon icon = MessageDialogIcon.None);
+
+    void ShowError(string messageBoxText, string caption = "")
+    {
+        Show(messageBoxText, caption, MessageDialogButton.OK, MessageDialogIcon.Error);
+    }
+}
