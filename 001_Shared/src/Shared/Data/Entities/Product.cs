@@ -8,6 +8,7 @@ namespace Shared.Data.Entities
         public Guid? EggProductionSystemId { get; set; }
         public EggProductionSystem? EggProductionSystem { get; set; }
         public EggGrade? EggGrade { get; set; }
+        public EggSize? EggSize { get; set; }
         public Guid? UOMId { get; set; }
         public UOM UOM { get; set; } = null!;
     }

@@ -1,0 +1,6 @@
+namespace Shared.Data.Exceptions
+{
+    public class ProductionRunNotFoundException() : Exception("Produção não encontrada")
+    {
+    }
+}
