@@ -5,4 +5,6 @@ namespace Shared.Interfaces;
 public interface IEggGraderProductService
 {
     Task<List<EggGraderProduct>> GetByEggGraderIdAsync(Guid eggGraderId);
+
+    Task<EggGraderProduct> SaveAsync(EggGraderProduct eggGraderProduct);
 }

@@ -1,3 +1,5 @@
+using Shared.Data.Enums;
+
 namespace Data.Entities.Models
 {
     /// <summary>
@@ -6,5 +8,7 @@ namespace Data.Entities.Models
     public class EggProducer
     {
         public required string Code { get; init; }
+        public required string Name { get; init; }
+        public required EggProducerTypeCode EggProducerTypeCode { get; init; }
     }
 }

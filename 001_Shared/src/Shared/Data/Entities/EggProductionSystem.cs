@@ -2,5 +2,6 @@ namespace Shared.Data.Entities
 {
     public class EggProductionSystem : BaseDBEntity
     {
+        public string Name { get; set; } = string.Empty;
     }
 }

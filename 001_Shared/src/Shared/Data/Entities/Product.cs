@@ -11,5 +11,10 @@ namespace Shared.Data.Entities
         public EggSize? EggSize { get; set; }
         public Guid? UOMId { get; set; }
         public UOM UOM { get; set; } = null!;
+        public List<ProductPackaging>? ProductPackagings { get; set; }
+        /// <summary>
+        /// The bill of materials a production of this product consumes.
+        /// </summary>
+        public BOM? BOM { get; set; }
     }
 }
