@@ -203,9 +203,9 @@ public partial class ProductionRunViewModel : ViewModelBase
 
         // Document changes can change stock levels, so replenishments are recalculated. The 200 ms
         // debounce merges bursts of events into one recalculation.
-        _entityEventStore.RegisterHandler<EntityCreatedEvent<Document>>(_ => { _ = RefreshReplenishmentsDebounced(); });
-        _entityEventStore.RegisterHandler<EntityUpdatedEvent<Document>>(_ => { _ = RefreshReplenishmentsDebounced(); });
-        _entityEventStore.RegisterHandler<EntityUpdatedEvent<EggGraderProduct>>(_ => { _ = RefreshEggGraderProducts(); });
+        _entityEventStore.RegisterHandler<EntityCreatedEvent<Document>>(evt => { _ = RefreshReplenishmentsDebounced(); });
+        _entityEventStore.RegisterHandler<EntityUpdatedEvent<Document>>(evt => { _ = RefreshReplenishmentsDebounced(); });
+        _entityEventStore.RegisterHandler<EntityUpdatedEvent<EggGraderProduct>>(evt => { _ = RefreshEggGraderProducts(); });
         _entityEventStore.RegisterHandler<EntityUpdatedEvent<ProductionRun>>(evt =>
         {
             // Only reload when the event concerns the run on screen. The reload is pushed to the
