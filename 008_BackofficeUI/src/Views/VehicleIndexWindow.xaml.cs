@@ -2,7 +2,7 @@ using System.Windows.Controls;
 using Backoffice.UI.ViewModels;
 using Shared.DI.Infrastructure;
 using Backoffice.UI;
-using Shared.Wpf.Components;
+using Shared.Client.Wpf.Common;
 
 namespace Backoffice.UI.Views;
 
