@@ -99,6 +99,12 @@ public class ProductionServicesTests
         Assert.Equal((Eggs, 360m), (line.Product, line.Quantity));
         var allocation = Assert.Single(line.DocumentLineAllocations!);
         Assert.Equal((stockLevel.Lot, stockLevel.HandlingUnit, 360m), (allocation.Lot, allocation.DestinationHandlingUnit, allocation.Quantity));
+
+        var partial = await new StockMovementHelperService(new DocumentTypeService(), new DocumentStatusService())
+            .CreateMSDocumentAsync(series, stockLevel, destination, 5);
+
+        var partialLine = Assert.Single(partial.DocumentLines!);
+        Assert.Equal((5m, 5m), (partialLine.Quantity, Assert.Single(partialLine.DocumentLineAllocations!).Quantity));
     }
 
     [Fact]

@@ -36,16 +36,16 @@ public partial class PrintPackagingLabelDialog : Window
     {
         try
         {
+            var reportFiles = await _reportFileService.GetAllAsync(false);
+            ReportComboBox.ItemsSource = reportFiles.Where(r => r.ReportTypeId == PackagingLabelsReportTypeId).ToList();
+            ReportComboBox.SelectedIndex = 0;
+
             using var printServer = new LocalPrintServer();
             PrinterComboBox.ItemsSource = printServer
                 .GetPrintQueues([EnumeratedPrintQueueTypes.Local, EnumeratedPrintQueueTypes.Connections])
                 .Select(q => q.FullName)
                 .ToList();
             PrinterComboBox.Text = LocalPrintServer.GetDefaultPrintQueue().FullName;
-
-            var reportFiles = await _reportFileService.GetAllAsync(false);
-            ReportComboBox.ItemsSource = reportFiles.Where(r => r.ReportTypeId == PackagingLabelsReportTypeId).ToList();
-            ReportComboBox.SelectedIndex = 0;
         }
         catch (Exception ex)
         {

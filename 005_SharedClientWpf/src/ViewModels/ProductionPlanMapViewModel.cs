@@ -137,14 +137,14 @@ namespace Shared.Client.Wpf.ViewModels
 
             foreach (var li in lineInfos)
             {
-                // Only the first finished line pointing at an order line is taken into account.
-                var fi = linkedLines.FirstOrDefault(d => d.Line.OriginDocumentLineId == li.Line.Id);
-                if (fi != null)
+                // The sum of all finished lines pointing at an order line is taken into account.
+                var fi = linkedLines.Where(d => d.Line.OriginDocumentLineId == li.Line.Id).ToList();
+                if (fi.Count > 0)
                 {
                     // This changes the Quantity of the loaded line itself. Every later use of
                     // lineInfos, including the customer breakdown, therefore sees the remaining
                     // quantity. For example, 100 ordered minus 60 finished leaves 40.
-                    li.Line.Quantity -= fi.Line.Quantity;
+                    li.Line.Quantity -= fi.Sum(d => d.Line.Quantity);
                 }
             }
             // Fully produced or overproduced lines are dropped, so they count neither in the

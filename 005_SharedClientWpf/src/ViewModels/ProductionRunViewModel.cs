@@ -274,6 +274,8 @@ public partial class ProductionRunViewModel : ViewModelBase
                 await FinishingAndStartNewAsync();
             }
         }
+
+        await RefreshEggGraderProducts();
     }
 
     /// <summary>
@@ -974,11 +976,13 @@ public partial class ProductionRunViewModel : ViewModelBase
         var productionRunProductModel = new ProductionRunProductModel(productionRunProduct);
         ProductionRunModel.ProductionRunProducts[index] = productionRunProductModel;
         
-        // Unlike AddProduction, this path does not save or refresh replenishments afterwards.
         if (productionRunProductModel.ProductionState!.Code == "inProgress")
         {
             await _StartProductionAsync(productionRunProductModel);
         }
+
+        await Save();
+        await RefreshReplenishmentsDebounced();
     }
 
     [RelayCommand(CanExecute = nameof(CanShowProductionStats))]
@@ -1804,14 +1808,13 @@ public partial class ProductionRunViewModel : ViewModelBase
             return;
         }
 
-        // The chosen quantity is not passed on; the movement document is built from the whole
-        // stock level.
         var (destinationLocation, quantity) = dialog.Result.Value;
 
         var document = await _stockMovementHelperService.CreateMSDocumentAsync(
             _terminalSeries,
             existingStockLevel,
-            destinationLocation
+            destinationLocation,
+            quantity
         );
 
         await _documentService.SaveDocumentAsync(document);

@@ -38,6 +38,7 @@ public class DocumentPrintingService
     {
         var includes = new[]
         {
+            nameof(Document.Customer),
             nameof(Document.DeliveryCustomerAddress),
             $"{nameof(Document.DeliveryCustomerAddress)}.{nameof(Document.DeliveryCustomerAddress.Country)}",
             nameof(Document.DestinationLocation),
@@ -59,6 +60,7 @@ public class DocumentPrintingService
             nameof(Document.Driver),
             nameof(Document.OriginLocation),
             $"{nameof(Document.OriginLocation)}.{nameof(Document.OriginLocation.Parent)}",
+            nameof(Document.Supplier),
             nameof(Document.Vehicle),
         };
 

@@ -6,10 +6,11 @@ namespace Shared.Common.Services;
 public class StockMovementHelperService(IDocumentTypeService documentTypeService, IDocumentStatusService documentStatusService)
 {
     /// <summary>
-    /// An unsaved, finished stock movement (MS) document of the series that moves the whole
-    /// stock level, with its lot and handling unit, from its location to the destination.
+    /// An unsaved, finished stock movement (MS) document of the series that moves the quantity
+    /// (the whole stock level when none is given), with its lot and handling unit, from its
+    /// location to the destination.
     /// </summary>
-    public async Task<Document> CreateMSDocumentAsync(Series series, StockLevel stockLevel, Location destinationLocation)
+    public async Task<Document> CreateMSDocumentAsync(Series series, StockLevel stockLevel, Location destinationLocation, decimal? quantity = null)
     {
         var documentType = (await documentTypeService.GetAllAsync()).First(dt => dt.Code == "MS");
         var documentStatus = (await documentStatusService.GetAllAsync()).First(ds => ds.Code == "finished");
@@ -36,7 +37,7 @@ public class StockMovementHelperService(IDocumentTypeService documentTypeService
                     ProductReference = product.Reference,
                     Description = product.Name,
                     UOMFactor = stockLevel.UOMFactor,
-                    Quantity = stockLevel.Quantity,
+                    Quantity = quantity ?? stockLevel.Quantity,
                     DocumentLineAllocations =
                     [
                         new DocumentLineAllocation
@@ -47,7 +48,7 @@ public class StockMovementHelperService(IDocumentTypeService documentTypeService
                             Lot = stockLevel.Lot,
                             DestinationHandlingUnit = stockLevel.HandlingUnit,
                             UOMFactor = stockLevel.UOMFactor,
-                            Quantity = stockLevel.Quantity,
+                            Quantity = quantity ?? stockLevel.Quantity,
                         },
                     ],
                 },
