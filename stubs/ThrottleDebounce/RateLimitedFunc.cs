@@ -7,14 +7,13 @@ namespace ThrottleDebounce;
 /// the wait passes with no newer call. Safe to call from any thread.
 /// </summary>
 /// <typeparam name="TResult">What the wrapped function returns.</typeparam>
-public sealed class RateLimitedFunc<TResult> : IDisposable
+public sealed class RateLimitedFunc<TResult>
 {
     private readonly Func<TResult> _func;
     private readonly TimeSpan _wait;
     private readonly Lock _lock = new();
     private readonly Timer _timer;
     private TResult? _lastResult;
-    private bool _disposed;
 
     internal RateLimitedFunc(Func<TResult> func, TimeSpan wait)
     {
@@ -35,23 +34,8 @@ public sealed class RateLimitedFunc<TResult> : IDisposable
     {
         lock (_lock)
         {
-            if (!_disposed)
-            {
-                _timer.Change(_wait, Timeout.InfiniteTimeSpan);
-            }
+            _timer.Change(_wait, Timeout.InfiniteTimeSpan);
             return _lastResult;
-        }
-    }
-
-    /// <summary>
-    /// Stops the timer; a pending run is dropped and later calls only return the last result.
-    /// </summary>
-    public void Dispose()
-    {
-        lock (_lock)
-        {
-            _disposed = true;
-            _timer.Dispose();
         }
     }
 
@@ -61,14 +45,6 @@ public sealed class RateLimitedFunc<TResult> : IDisposable
     /// </summary>
     private void Run()
     {
-        lock (_lock)
-        {
-            if (_disposed)
-            {
-                return;
-            }
-        }
-
         var result = _func();
 
         lock (_lock)

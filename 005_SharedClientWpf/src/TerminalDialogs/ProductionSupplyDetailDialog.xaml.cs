@@ -9,51 +9,39 @@ using Shared.Interfaces;
 namespace Shared.Client.Wpf.TerminalDialogs;
 
 /// <summary>
-/// Adds or edits a supply of a production run: the production system, the egg producer (type and
-/// code), the lay date and the grader zones it feeds. <see cref="Result"/> holds the supply when
-/// the dialog closes with OK; its status, order and next flag are left to the caller.
+/// Adds a supply to a production run: the production system, the egg producer (type and code), the
+/// lay date and the grader zones it feeds. <see cref="Result"/> holds the supply when the dialog
+/// closes with OK; its status, order and next flag are left to the caller.
 /// </summary>
 public partial class ProductionSupplyDetailDialog : Window
 {
     private readonly EggProductionSystem? _eggProductionSystem;
-    private readonly ProductionRunSupply? _productionRunSupply;
 
     /// <summary>
-    /// Creates the dialog for a new supply, or for editing <paramref name="productionRunSupply"/>.
+    /// Creates the dialog for a new supply.
     /// </summary>
     /// <param name="eggGrader">The grader whose zones are offered.</param>
     /// <param name="eggProductionSystem">The production system selected at first, if any.</param>
-    /// <param name="productionRunSupply">The supply to edit, or null for a new one.</param>
+    /// <param name="productionRunSupply">Passed by the caller as null.</param>
     public ProductionSupplyDetailDialog(EggGrader eggGrader, EggProductionSystem? eggProductionSystem, ProductionRunSupply? productionRunSupply)
     {
         InitializeComponent();
         _eggProductionSystem = eggProductionSystem;
-        _productionRunSupply = productionRunSupply;
 
         EggProducerTypeComboBox.ItemsSource = Enum.GetValues<EggProducerTypeCode>();
-        EggProducerTypeComboBox.SelectedItem = productionRunSupply?.EggProducerTypeCode ?? default(EggProducerTypeCode);
+        EggProducerTypeComboBox.SelectedItem = default(EggProducerTypeCode);
         ZonesListBox.ItemsSource = Enumerable.Range(1, eggGrader.NumberOfZones)
             .Select(zone => zone.ToString(CultureInfo.InvariantCulture))
             .ToList();
-
-        if (productionRunSupply is not null)
-        {
-            EggProducerCodeTextBox.Text = productionRunSupply.EggProducerCode;
-            LayDatePicker.SelectedDate = productionRunSupply.LayDate;
-            foreach (var zone in ZonesListBox.Items.Cast<string>().Where(productionRunSupply.Zones.Contains))
-            {
-                ZonesListBox.SelectedItems.Add(zone);
-            }
-        }
     }
 
     /// <summary>
-    /// Gets the supply confirmed with OK: the one passed in, edited, or a new one.
+    /// Gets the new supply confirmed with OK.
     /// </summary>
     public ProductionRunSupply? Result { get; private set; }
 
     /// <summary>
-    /// Loads the production systems and selects the edited supply's system, or the one given.
+    /// Loads the production systems and selects the one given.
     /// </summary>
     private async void Window_Loaded(object sender, RoutedEventArgs e)
     {
@@ -62,30 +50,12 @@ public partial class ProductionSupplyDetailDialog : Window
             var eggProductionSystems = await ServiceLocator.GetRequiredService<IEggProductionSystemService>().GetAllAsync();
             EggProductionSystemComboBox.ItemsSource = eggProductionSystems;
 
-            var selectedId = (_productionRunSupply?.EggProductionSystem ?? _eggProductionSystem)?.Id;
-            EggProductionSystemComboBox.SelectedItem = eggProductionSystems.FirstOrDefault(s => s.Id == selectedId);
+            EggProductionSystemComboBox.SelectedItem = eggProductionSystems.FirstOrDefault(s => s.Id == _eggProductionSystem?.Id);
         }
         catch (Exception ex)
         {
             ServiceLocator.GetRequiredService<IMessageDialogManager>().ShowError(ex.Message, "Erro");
         }
-    }
-
-    /// <summary>
-    /// Searches the egg producers of the selected production system and takes the chosen one's
-    /// code and type.
-    /// </summary>
-    private void SearchButton_Click(object sender, RoutedEventArgs e)
-    {
-        var eggProductionSystemId = (EggProductionSystemComboBox.SelectedItem as EggProductionSystem)?.Id;
-        var dialog = new EggProducerSearchDialog(eggProductionSystemId) { Owner = this };
-        if (dialog.ShowDialog() is not true || dialog.Result is null)
-        {
-            return;
-        }
-
-        EggProducerCodeTextBox.Text = dialog.Result.Code;
-        EggProducerTypeComboBox.SelectedItem = dialog.Result.EggProducerTypeCode;
     }
 
     /// <summary>
@@ -129,7 +99,7 @@ public partial class ProductionSupplyDetailDialog : Window
             return;
         }
 
-        var productionRunSupply = _productionRunSupply ?? new ProductionRunSupply();
+        var productionRunSupply = new ProductionRunSupply();
         productionRunSupply.EggProductionSystem = eggProductionSystem;
         productionRunSupply.EggProducerTypeCode = eggProducerTypeCode;
         productionRunSupply.EggProducerCode = eggProducerCode;

@@ -8,7 +8,6 @@ namespace Shared.Common.Models;
 /// </summary>
 public class ProductionBatchModel(ProductionBatch entity) : ObservableObject
 {
-    public Guid? Id => entity.Id;
     public string BatchCode => entity.BatchCode;
     public DateTime ProductionDate => entity.ProductionDate;
 
