@@ -69,6 +69,7 @@ public static class TabControlHelper
         {
             tabControl.Loaded -= TabControl_Loaded;
             tabControl.Unloaded -= TabControl_Unloaded;
+            TabControl_Unloaded(tabControl, e: null!);
         }
     }
 
@@ -174,9 +175,10 @@ public static class TabControlHelper
             return;
         }
 
-        // SelectedItem is a TabItem only when tabs are declared directly; with data-bound items
-        // this cast gives null and a visible tab is selected again on each visibility change.
-        var selectedTab = tabControl.SelectedItem as TabItem;
+        // SelectedItem is the data item when tabs are data-bound, so its container is looked up.
+        var selectedTab = tabControl.SelectedItem == null
+            ? null
+            : tabControl.ItemContainerGenerator.ContainerFromItem(tabControl.SelectedItem) as TabItem;
         // Hiding a tab that is not selected changes nothing while the selected one stays visible.
         if (selectedTab == null || selectedTab.Visibility != Visibility.Visible)
         {
@@ -196,8 +198,8 @@ public static class TabControlHelper
                 tab.Visibility == Visibility.Visible)
             {
                 // Tabs are scanned in item order, so the first visible tab with a generated
-                // container wins.
-                tabControl.SelectedItem = tab;
+                // container wins; the item itself is selected, which is the tab when declared directly.
+                tabControl.SelectedItem = item;
                 return;
             }
         }

@@ -43,17 +43,15 @@ public class ComboBoxDataGridColumnModel : DataGridColumnModel
     /// </returns>
     public override DataGridColumn CreateColumn()
     {
-        // Both SelectedItemBinding and SelectedValueBinding are set from required paths, so every
-        // column binds the item and the value at once; an empty path yields a binding to the row
-        // object itself.
+        // An empty path leaves its binding unset, so a column can bind only the item or only the value.
         DataGridComboBoxColumn column = new()
         {
             Header = Header,
             ItemsSource = ItemsSource,
             DisplayMemberPath = DisplayMemberPath,
-            SelectedItemBinding = new Binding(SelectedItemBinding),
+            SelectedItemBinding = string.IsNullOrEmpty(SelectedItemBinding) ? null : new Binding(SelectedItemBinding),
             SelectedValuePath = SelectedValuePath,
-            SelectedValueBinding = new Binding(SelectedValueBinding),
+            SelectedValueBinding = string.IsNullOrEmpty(SelectedValueBinding) ? null : new Binding(SelectedValueBinding),
             Width = ConvertToDataGridLength(Width),
             CanUserSort = IsSortable,
             SortMemberPath = SortMemberPath
