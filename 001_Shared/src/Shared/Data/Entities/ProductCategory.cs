@@ -2,7 +2,7 @@ namespace Shared.Data.Entities
 {
     public class ProductCategory : BaseDBEntity
     {
-        public int Name { get; set; }
+        public string Name { get; set; } = string.Empty;
         /// <summary>
         /// Null when the category has no parent category.
         /// </summary>
