@@ -45,10 +45,10 @@ namespace Shared.Common.Dtos
         {
             LabelCode = string.Empty,
             DocumentBarcode = string.Empty,
-            OriginLocationName = null,
+            OriginLocationName = string.Empty,
             DestinationLocationName = string.Empty,
             LayDate = null,
-            EggProducerCode = null,
+            EggProducerCode = string.Empty,
             ProductName = string.Empty,
             Quantity = decimal.Zero,
             UOMAbbreviation = string.Empty
