@@ -82,7 +82,7 @@ namespace Shared.Client.Wpf.Managers
                 case MessageDialogIcon.Error:
                     return MessageBoxImage.Error;
                 case MessageDialogIcon.Hand:
-                    return MessageBoxImage.Information;
+                    return MessageBoxImage.Hand;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(icon), icon, null);
             }

@@ -42,9 +42,10 @@ namespace Shared.Client.Wpf.ViewModels
 
             _entityEventStore.RegisterHandler<EntityChangedEvent<Document>>(evt =>
             {
-                // Only changes to EC documents affect the plan, so other document changes do not
-                // trigger a reload.
-                if (evt.Entity.DocumentTypeId == _ecDocumentType.Id)
+                // Only changes to EC orders and to the EX documents that reduce them affect the
+                // plan, so other document changes do not trigger a reload. Before the document
+                // types are loaded no EC type is known yet.
+                if (evt.Entity.DocumentTypeId == _ecDocumentType?.Id || evt.Entity.DocumentTypeId == DocumentType.EXId)
                 {
                     _ = RefreshDocumentsAsync();
                 }
@@ -60,10 +61,17 @@ namespace Shared.Client.Wpf.ViewModels
 
         private async Task LoadDataAsync()
         {
-            await RefreshDataAsync();
-            // Runs after RefreshDataAsync because GetItems needs the EC document type, and the
-            // selection may be replaced there.
-            await RefreshDocumentsAsync();
+            try
+            {
+                await RefreshDataAsync();
+                // Runs after RefreshDataAsync because GetItems needs the EC document type, and the
+                // selection may be replaced there.
+                await RefreshDocumentsAsync();
+            }
+            catch (Exception ex)
+            {
+                _messageDialogManager.ShowError($"Erro ao carregar o plano de produção: {ex.Message}", "Erro Interno");
+            }
         }
 
         private async Task RefreshDataAsync()

@@ -70,6 +70,7 @@ public partial class ProductionRunViewModel : ViewModelBase
 
     [ObservableProperty]
     [NotifyCanExecuteChangedFor(nameof(ShowEggGraderSettingsCommand))]
+    [NotifyPropertyChangedFor(nameof(IsTradeLotEnabled))]
     private ProductionRunModel productionRunModel = new();
 
     [ObservableProperty]
@@ -636,6 +637,8 @@ public partial class ProductionRunViewModel : ViewModelBase
 
             if (productionRunProductModel.ProductionState!.Code == "inProgress")
             {
+                // The start sets the product in progress only when it really starts.
+                productionRunProductModel.ProductionState = _productionStates.First(ps => ps.Code == "pending");
                 await _StartProductionAsync(productionRunProductModel);
             }
 
@@ -978,6 +981,9 @@ public partial class ProductionRunViewModel : ViewModelBase
         
         if (productionRunProductModel.ProductionState!.Code == "inProgress")
         {
+            // The start sets the product in progress only when it really starts; else it keeps
+            // its earlier state.
+            productionRunProductModel.ProductionState = prpm.ProductionState;
             await _StartProductionAsync(productionRunProductModel);
         }
 
@@ -1467,7 +1473,10 @@ public partial class ProductionRunViewModel : ViewModelBase
                         return;
                     }
 
-                    await StartNewProductionBatchAsync();
+                    if (!await StartNewProductionBatchAsync())
+                    {
+                        return;
+                    }
                 }
                 else if (nextWaitingSupply.LayDate != firstSupply.LayDate
                     || nextWaitingSupply.EggProducerCode != firstSupply.EggProducerCode)
@@ -1483,7 +1492,10 @@ public partial class ProductionRunViewModel : ViewModelBase
                         return;
                     }
 
-                    await StartNewProductionBatchAsync();
+                    if (!await StartNewProductionBatchAsync())
+                    {
+                        return;
+                    }
                 }
             }
         }
@@ -1526,16 +1538,16 @@ public partial class ProductionRunViewModel : ViewModelBase
     /// Closes the current batch if it has no end time yet, and opens a new one with the next lot
     /// sequence number for the run date. Its trade lot, system, producer and dates are copied from
     /// the supply about to be activated, or from the first supply when none is waiting. A failure
-    /// here is logged and shown, not rethrown, so ActivateSupply still goes on to activate the
+    /// here is logged and shown, not rethrown, and false tells ActivateSupply not to activate the
     /// supply.
     /// </summary>
-    private async Task StartNewProductionBatchAsync()
+    private async Task<bool> StartNewProductionBatchAsync()
     {
         try
         {
             if (ProductionRunModel is null)
             {
-                return;
+                return false;
             }
 
             var firstSupply = ProductionRunSuppliesView?.GetItemAt(0) as ProductionRunSupplyModel;
@@ -1591,11 +1603,13 @@ public partial class ProductionRunViewModel : ViewModelBase
             }
 
             ProductionRunModel.ProductionBatches.Add(new ProductionBatchModel(newProductionBatch));
+            return true;
         }
         catch (Exception ex)
         {
             _logger.LogError(ex, "Erro ao criar novo lote de produção");
             _messageDialogManager.ShowError($"Erro ao criar novo lote de produção: {ex.Message}", "Erro Interno");
+            return false;
         }
     }
 
@@ -1683,7 +1697,9 @@ public partial class ProductionRunViewModel : ViewModelBase
         };
         if (SelectedReplenishment.Parent.Product.ProductType.Code == "rawegg")
         {
-            var firstSupply = ProductionRunSuppliesView?.GetItemAt(0) as ProductionRunSupplyModel;
+            var firstSupply = ProductionRunModel.ProductionRunSupplies.Count > 0
+                ? ProductionRunSuppliesView?.GetItemAt(0) as ProductionRunSupplyModel
+                : null;
             if(firstSupply is null)
             {
                 _messageDialogManager.Show(

@@ -54,6 +54,7 @@ public partial class ProductionStockMapViewModel : ObservableObject
 
     private List<DocumentType> _documentTypes = new();
     private List<LotType> _lotTypes = new();
+    private int _refreshVersion;
 
     [ObservableProperty]
     protected ObservableCollection<EggProductionSystem> eggProductionSystems = new();
@@ -104,7 +105,7 @@ public partial class ProductionStockMapViewModel : ObservableObject
         SelectedEggProductionSystem = defaultEggProductionSystem;
         SelectedEggProducer = defaultEggProducer;
         // Not awaited, so the constructor returns before the lookups load. GetItems reads
-        // _lotTypes and _documentTypes and is only correct once they are filled.
+        // _lotTypes and _documentTypes and returns nothing until they are filled.
         LoadDataAsync();
     }
 
@@ -146,6 +147,10 @@ public partial class ProductionStockMapViewModel : ObservableObject
 
     private async Task<List<ProductionStockMapItem>> GetItems()
     {
+        // Guards against refreshes started by the constructor's defaults before the lookups load.
+        if (_lotTypes.Count == 0 || _documentTypes.Count == 0)
+            return new();
+
         var uoms = await _uomService.GetAllAsync();
         var productTypes = await _productTypeService.GetAllAsync();
         // Throws when no product type with code "rawegg" exists. The inventory query is limited to
@@ -306,15 +311,28 @@ public partial class ProductionStockMapViewModel : ObservableObject
     private async Task RefreshItemsAsync()
     {
         // The whole load runs inside the UI-thread call, so Items is cleared and refilled on the
-        // thread that owns the bound collection. Overlapping refreshes are not serialised, so they
-        // can interleave.
+        // thread that owns the bound collection. Only the latest of overlapping refreshes fills
+        // the list, and a failure is shown instead of being lost in the unawaited task.
         await _uiThreadHelper.RunOnUIThreadAsync(async () =>
         {
-            var items = await GetItems();
-            Items.Clear();
-            foreach (var item in items)
+            var version = ++_refreshVersion;
+            try
             {
-                Items.Add(item);
+                var items = await GetItems();
+                if (version != _refreshVersion)
+                {
+                    return;
+                }
+
+                Items.Clear();
+                foreach (var item in items)
+                {
+                    Items.Add(item);
+                }
+            }
+            catch (Exception ex)
+            {
+                _messageDialogManager.ShowError($"Erro ao carregar o stock: {ex.Message}", "Erro Interno");
             }
         });
     }
