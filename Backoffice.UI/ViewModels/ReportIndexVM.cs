@@ -64,9 +64,9 @@ public partial class ReportIndexVM : ObservableObject
 
         // Fire-and-forget: the constructor cannot await, and an exception thrown during loading is
         // not observed here.
-        _ = InititalizeAsync();
+        _ = InitializeAsync();
     }
-    private async Task InititalizeAsync()
+    private async Task InitializeAsync()
     {
         await RefreshDataAsync();
         if (ReportTypes.Any())

@@ -165,14 +165,14 @@ namespace Shared.Client.Wpf.ViewModels
                 .OrderBy(g => g.Date).ThenBy(g => g.Product.Name).ThenBy(g => g.Packaging?.Name ?? string.Empty)
                 .ToList();
 
-            var availableStivProducts = orders
+            var orderedProducts = orders
                 .SelectMany(d => d.DocumentLines ?? new())
                 .Where(dl => dl.Product != null && dl.Product.ProductType != null && dl.Product.ProductType.Code == "packagedegg" && dl.Product.EggProductionSystemId.HasValue && dl.Product.EggProductionSystemId == SelectedEggProductionSystem?.Id)
                 .GroupBy(dl => new { dl.Product!.Id, PackagingId = dl.ProductPackaging?.Id })
                 .Select(g => new { Product = g.First().Product, Packaging = g.First().ProductPackaging, Quantity = g.Sum(dl => dl.Quantity) })
                 .ToList();
 
-            var productIds = availableStivProducts.Select(p => p.Product!.Id!.Value).Distinct().ToList();
+            var productIds = orderedProducts.Select(p => p.Product!.Id!.Value).Distinct().ToList();
 
             var stockLines = await _inventoryService.GetCurrentStockForProductsAndPackagingsAsync(productIds);
             // ToDictionary throws if the stock service returns the same product and packaging pair

@@ -129,7 +129,7 @@ public partial class ProductionRunViewModel : ViewModelBase
     private List<DocumentType> _documentTypes = [];
     private List<ProductionState> _productionStates = [];
     private List<ProductionRunStatus> _productionRunStatuses = [];
-    private List<ProductionRunSupplyStatus> _productionRunSupplyStatus = [];
+    private List<ProductionRunSupplyStatus> _productionRunSupplyStatuses = [];
 
     private Terminal _terminal;
     private Location _terminalBuilding;
@@ -253,7 +253,7 @@ public partial class ProductionRunViewModel : ViewModelBase
         _documentTypes = await _documentTypeService.GetAllAsync();
         _productionStates = await _productionStateService.GetAllAsync();
         _productionRunStatuses = (await _productionRunStatusService.GetAllAsync());
-        _productionRunSupplyStatus = (await _productionRunSupplyStatusService.GetAllAsync());
+        _productionRunSupplyStatuses = (await _productionRunSupplyStatusService.GetAllAsync());
 
         await RefreshTerminal();
         await RefreshData();
@@ -639,7 +639,7 @@ public partial class ProductionRunViewModel : ViewModelBase
             {
                 // The start sets the product in progress only when it really starts.
                 productionRunProductModel.ProductionState = _productionStates.First(ps => ps.Code == "pending");
-                await _StartProductionAsync(productionRunProductModel);
+                await StartProductionAsync(productionRunProductModel);
             }
 
             await Save();
@@ -695,7 +695,7 @@ public partial class ProductionRunViewModel : ViewModelBase
     /// method does not save; the caller saves afterwards. It does nothing without an open batch or
     /// while required replenishment is missing.
     /// </summary>
-    private async Task _StartProductionAsync(ProductionRunProductModel productionRunProductModel)
+    private async Task StartProductionAsync(ProductionRunProductModel productionRunProductModel)
     {
         var productionBatchModel = ProductionRunModel.CurrentProductionBatch;
         if (productionBatchModel is null)
@@ -785,7 +785,7 @@ public partial class ProductionRunViewModel : ViewModelBase
             return;
         }
 
-        await _StartProductionAsync(SelectedProductionRunProduct!);
+        await StartProductionAsync(SelectedProductionRunProduct!);
 
         await Save();
         await RefreshReplenishmentsDebounced();
@@ -984,7 +984,7 @@ public partial class ProductionRunViewModel : ViewModelBase
             // The start sets the product in progress only when it really starts; else it keeps
             // its earlier state.
             productionRunProductModel.ProductionState = prpm.ProductionState;
-            await _StartProductionAsync(productionRunProductModel);
+            await StartProductionAsync(productionRunProductModel);
         }
 
         await Save();
@@ -1004,12 +1004,12 @@ public partial class ProductionRunViewModel : ViewModelBase
             return;
         }
 
-        List<string> canStartStates = [
+        List<string> showStatsStates = [
             "inProgress",
             "stopped",
             "finished"
         ];
-        if (!canStartStates.Contains(SelectedProductionRunProduct.ProductionState.Code))
+        if (!showStatsStates.Contains(SelectedProductionRunProduct.ProductionState.Code))
         {
             return;
         }
@@ -1029,12 +1029,12 @@ public partial class ProductionRunViewModel : ViewModelBase
             return false;
         }
 
-        List<string> canStartStates = [
+        List<string> showStatsStates = [
             "inProgress",
             "stopped",
             "finished"
         ];
-        if (!canStartStates.Contains(SelectedProductionRunProduct.ProductionState.Code))
+        if (!showStatsStates.Contains(SelectedProductionRunProduct.ProductionState.Code))
         {
             return false;
         }
@@ -1075,7 +1075,7 @@ public partial class ProductionRunViewModel : ViewModelBase
             return;
         }
 
-        var (reportFilePath, reportFile, quantity) = dialog.Result.Value;
+        var (printer, reportFile, copies) = dialog.Result.Value;
 
         var laneOutput = ProductionRunModel.GetLaneOutputs().First(lo => lo.Lane == firstLane);
 
@@ -1094,7 +1094,7 @@ public partial class ProductionRunViewModel : ViewModelBase
             Quantity = laneOutput.Quantity,
             Gtin = laneOutput.GTIN,
         };
-        await _documentPrintingService.PrintPackagingLabel(packagingLabelDto, reportFilePath, reportFile.Id, quantity);
+        await _documentPrintingService.PrintPackagingLabel(packagingLabelDto, printer, reportFile.Id, copies);
     }
 
     private bool CanPrintPackagingLabel()
@@ -1109,12 +1109,12 @@ public partial class ProductionRunViewModel : ViewModelBase
             return false;
         }
 
-        List<string> canStartStates = [
+        List<string> printLabelStates = [
             "inProgress",
             "stopped",
             "finished"
         ];
-        if (!canStartStates.Contains(SelectedProductionRunProduct.ProductionState.Code))
+        if (!printLabelStates.Contains(SelectedProductionRunProduct.ProductionState.Code))
         {
             return false;
         }
@@ -1197,7 +1197,7 @@ public partial class ProductionRunViewModel : ViewModelBase
             }
 
             var productionRunSupply = dialog.Result;
-            productionRunSupply.ProductionRunSupplyStatus = _productionRunSupplyStatus
+            productionRunSupply.ProductionRunSupplyStatus = _productionRunSupplyStatuses
                 .FirstOrDefault(s => s.Code == "waiting")!;
             // A supply whose system differs from the current one is queued as next. A third
             // system, different from both current and next, is rejected. When there is no current
@@ -1523,7 +1523,7 @@ public partial class ProductionRunViewModel : ViewModelBase
             ProductionRunModel.ProductionRunSupplies.Remove(supply);
         }
 
-        nextWaitingSupply.ProductionRunSupplyStatus = _productionRunSupplyStatus
+        nextWaitingSupply.ProductionRunSupplyStatus = _productionRunSupplyStatuses
             .First(s => s.Code == "active")!;
 
         ProductionRunSuppliesView?.Refresh();

@@ -193,7 +193,7 @@ public partial class ProductionStockMapViewModel : ObservableObject
         // product's own unit. For example, 2 lines of 10 with a UOMFactor of 30, against a product
         // factor of 1, give 600. Lots without a lay date are left out here even when no lay date
         // filter is set.
-        var stockLevelsByProductAndLayDate = filteredStockLevels
+        var stockLevelsByProductAndLot = filteredStockLevels
             .Where(sl => sl.Lot != null && sl.Lot!.LayDate != null)
             .GroupBy(sl => sl.Product.Id)
             .Select(productGroup =>
@@ -225,7 +225,7 @@ public partial class ProductionStockMapViewModel : ObservableObject
             .ToHashSet();
 
         var items = new List<ProductionStockMapItem>();
-        foreach (var stockLevel in stockLevelsByProductAndLayDate)
+        foreach (var stockLevel in stockLevelsByProductAndLot)
         {
             foreach (var lotQuantity in stockLevel.Lots)
             {

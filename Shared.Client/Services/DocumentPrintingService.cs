@@ -326,15 +326,15 @@ public class DocumentPrintingService
         
         var documentDto = MakeDocumentPrintDto(documentToPrint);
         
-        var paletteLabelDtos = new List<HandlingUnitPrintDto>();
+        var palletLabelDtos = new List<HandlingUnitPrintDto>();
         foreach (var huDto in documentDto.HandlingUnits)
         {
-            paletteLabelDtos.Add(huDto);
+            palletLabelDtos.Add(huDto);
         }
 
         // Returns before resolving the report manager, so nothing is sent to the printer when
         // there are no pallets.
-        if (paletteLabelDtos.Any() is false)
+        if (palletLabelDtos.Any() is false)
         {
             return;
         }
@@ -345,7 +345,7 @@ public class DocumentPrintingService
         var printData = new Dictionary<string, System.Collections.IEnumerable>
         {
             { "Company", new[] { company } },
-            { "PalletLabel", paletteLabelDtos },
+            { "PalletLabel", palletLabelDtos },
         };
 
         await reportManager.Print(reportFile, printer, numCopies, printData);
