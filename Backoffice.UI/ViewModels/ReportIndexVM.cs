@@ -197,7 +197,7 @@ public partial class ReportIndexVM : ObservableObject
             ReportTypeId = SelectedReportType.Id,
         };
 
-        tempReportFile = await _reportFileService.AddAsync(tempReportFile);
+        await _reportFileService.AddAsync(tempReportFile);
         await RefreshReportFiles();
     }
 

@@ -252,8 +252,8 @@ public partial class ProductionRunViewModel : ViewModelBase
         _documentStatuses = await _documentStatusService.GetAllAsync();
         _documentTypes = await _documentTypeService.GetAllAsync();
         _productionStates = await _productionStateService.GetAllAsync();
-        _productionRunStatuses = (await _productionRunStatusService.GetAllAsync());
-        _productionRunSupplyStatuses = (await _productionRunSupplyStatusService.GetAllAsync());
+        _productionRunStatuses = await _productionRunStatusService.GetAllAsync();
+        _productionRunSupplyStatuses = await _productionRunSupplyStatusService.GetAllAsync();
 
         await RefreshTerminal();
         await RefreshData();
@@ -745,7 +745,7 @@ public partial class ProductionRunViewModel : ViewModelBase
         // batch open at that moment. A restart reuses the document it already has.
         if (productionRunProductModel.ProductionOrderDocument is null)
         {
-            var productionOrderDocument = new Data.Entities.Document
+            var productionOrderDocument = new Document
             {
                 Date = DateTime.Now,
                 Series = _terminalSeries,
@@ -1524,7 +1524,7 @@ public partial class ProductionRunViewModel : ViewModelBase
         }
 
         nextWaitingSupply.ProductionRunSupplyStatus = _productionRunSupplyStatuses
-            .First(s => s.Code == "active")!;
+            .First(s => s.Code == "active");
 
         ProductionRunSuppliesView?.Refresh();
 
@@ -1595,7 +1595,7 @@ public partial class ProductionRunViewModel : ViewModelBase
 
                     if (prp.ProductionOrderDocument != null)
                     {
-                        await _documentService.SetDocumentStatusAsync((Guid)prp.ProductionOrderDocument.Id!, "finished");
+                        await _documentService.SetDocumentStatusAsync(prp.ProductionOrderDocument.Id!.Value, "finished");
                     }
                 }
 
@@ -1800,7 +1800,7 @@ public partial class ProductionRunViewModel : ViewModelBase
         var inStockMovement = stockHistory
             .LastOrDefault(
                 m => m.Location.Id != existingStockLevel.Location.Id
-                && m.Direction == global::Data.Entities.Enums.StockMovementDirection.IN
+                && m.Direction == StockMovementDirection.IN
             );
         if (inStockMovement is null)
         {

@@ -291,8 +291,6 @@ public partial class ProductionStockMapViewModel : ObservableObject
                 };
 
                 items.Add(item);
-                supplier = null;
-                location = null;
             }
         }
 

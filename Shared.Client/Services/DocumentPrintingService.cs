@@ -45,7 +45,6 @@ public class DocumentPrintingService
             nameof(Document.DocumentLines),
             $"{nameof(Document.DocumentLines)}.{nameof(DocumentLine.Product)}",
             $"{nameof(Document.DocumentLines)}.{nameof(DocumentLine.UOM)}",
-            $"{nameof(Document.DocumentLines)}.{nameof(DocumentLine.Product)}",
             $"{nameof(Document.DocumentLines)}.{nameof(DocumentLine.Product)}.{nameof(DocumentLine.Product.EggProductionSystem)}",
             $"{nameof(Document.DocumentLines)}.{nameof(DocumentLine.Product)}.{nameof(DocumentLine.Product.EggGrade)}",
             $"{nameof(Document.DocumentLines)}.{nameof(DocumentLine.ProductPackaging)}",

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Shared.Common.Dtos.Print;
 
 namespace Shared.Common.Dtos.Print;
 
